@@ -36,7 +36,7 @@ namespace UnityEngine
             routines = new List<(Component, IEnumerator, int, float)>();
             foreach (var (owner, routine, frame, resumeAt) in waiting)
             {
-                if (!owner.gameObject.activeInHierarchy || !Objects.Contains(owner.gameObject))
+                if (!owner.gameObject.activeInHierarchy)
                 {
                     continue;
                 }
@@ -94,7 +94,7 @@ namespace UnityEngine
 
         private static bool Runs(MonoBehaviour behaviour)
         {
-            return behaviour.enabled && behaviour.gameObject.activeInHierarchy && Objects.Contains(behaviour.gameObject);
+            return behaviour.enabled && behaviour.gameObject.activeInHierarchy;
         }
     }
 

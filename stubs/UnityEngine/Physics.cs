@@ -151,23 +151,23 @@ namespace UnityEngine
                     {
                         if (first)
                         {
-                            Send(a, b, "OnTriggerEnter", b);
-                            Send(b, a, "OnTriggerEnter", a);
+                            Send(a, "OnTriggerEnter", b);
+                            Send(b, "OnTriggerEnter", a);
                         }
-                        Send(a, b, "OnTriggerStay", b);
-                        Send(b, a, "OnTriggerStay", a);
+                        Send(a, "OnTriggerStay", b);
+                        Send(b, "OnTriggerStay", a);
                     }
                     else if (first)
                     {
-                        Send(a, b, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
-                        Send(b, a, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
+                        Send(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
+                        Send(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
                     }
                 }
             }
             contacts = touching;
         }
 
-        private static void Send(Collider self, Collider other, string message, object argument)
+        private static void Send(Collider self, string message, object argument)
         {
             foreach (MonoBehaviour behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
             {
