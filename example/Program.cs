@@ -106,23 +106,23 @@ public static class Program
 
     static string Look(GameObject shownObject)
     {
-        Renderer renderer = shownObject.GetComponent<Renderer>();
         if (!shownObject.activeInHierarchy)
         {
             return null;
         }
-        if (shownObject.GetComponent<Text>() != null)
+        if (shownObject.GetComponent<Text>() is Text text)
         {
-            return shownObject.GetComponent<Text>().text;
+            return text.text;
         }
-        if (shownObject.GetComponent<Image>() != null)
+        if (shownObject.GetComponent<Image>() is Image image)
         {
-            return shownObject.GetComponent<Image>().sprite?.name;
+            return image.sprite?.name;
         }
-        if (shownObject.GetComponent<Slider>() != null)
+        if (shownObject.GetComponent<Slider>() is Slider slider)
         {
-            return shownObject.GetComponent<Slider>().value.ToString("0.00", CultureInfo.InvariantCulture);
+            return slider.value.ToString("0.00", CultureInfo.InvariantCulture);
         }
+        Renderer renderer = shownObject.GetComponent<Renderer>();
         return renderer != null && renderer.enabled ? renderer.transform.position + " " + renderer.material?.name : null;
     }
 }
