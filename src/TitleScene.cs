@@ -14,14 +14,14 @@ public class TitleScene : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // While held, button 0 on either pad starts the match and button 2 opens the instructions.
-        if (Input.GetKey(KeyCode.Joystick1Button0) || Input.GetKey(KeyCode.Joystick2Button0))
+        // A new press of button 0 on either pad starts the match and button 2 opens the instructions.
+        if (Input.GetKeyDown(KeyCode.Joystick1Button0) || Input.GetKeyDown(KeyCode.Joystick2Button0))
         {
             audioTestManager.PlayDecide();
             SceneManager.LoadScene("Main");
         }
 
-        if (Input.GetKey(KeyCode.Joystick1Button2) || Input.GetKey(KeyCode.Joystick2Button2))
+        if (Input.GetKeyDown(KeyCode.Joystick1Button2) || Input.GetKeyDown(KeyCode.Joystick2Button2))
         {
             audioTestManager.PlayDecide();
             SceneManager.LoadScene("Description");

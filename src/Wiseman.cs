@@ -219,10 +219,15 @@ public class Wiseman : MonoBehaviour
                         {
                             healTime += 20 * Time.deltaTime;
                             hit.transform.GetComponent<Tower>().HitPoint += (int)healTime;
+                            if (healTime >= 1f)
+                                healTime = 0f;
                         }
                     }
                 }
             }
+            // Healing drains mana at the rate that dashing drains stamina.
+            manaTime += 40 * Time.deltaTime;
+            ManaPoint -= (int)manaTime;
             if (manaTime >= 1f)
                 manaTime = 0f;
 
@@ -336,6 +341,8 @@ public class Wiseman : MonoBehaviour
 
     void pointerMove(GameObject group)
     {
+        if (isStop)
+            return;
         WisemanAnimator.SetBool("isWalk", false);
         wisemanRigidbody.velocity = new Vector3(0, 0, 0);
         pointerMoveX = Input.GetAxisRaw("Horizontal" + TeamID) * PointerSpeed;

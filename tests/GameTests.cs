@@ -79,7 +79,7 @@ public class GameTests
         Assert.True(Object("Page0").activeSelf);
         Assert.False(Object("Page1").activeSelf || Object("Page2").activeSelf);
         Assert.Equal("scene Description\n", said.ToString());
-        Run("1 Joystick1Button0");
+        Run("5 Joystick1Button0");
         Assert.EndsWith("♪ Decide\nscene Title\n", said.ToString());
     }
 
@@ -238,10 +238,16 @@ public class GameTests
         Run("1");
         Assert.False(Object("HealZone1").activeInHierarchy);
         Tower tower = Find<Tower>("Tower1");
+        tower.HitPoint = 50;
+        Object("Wiseman1").transform.position = new Vector3(-4, 0, -16);
+        Run("30 Joystick1Button5");
+        Assert.InRange(tower.HitPoint, 55, 65);
         tower.HitPoint = 500;
         Object("Wiseman1").transform.position = tower.transform.position;
         Run("30 Joystick1Button5");
         Assert.InRange(tower.HitPoint, 520, 540);
+        Run("120 Joystick1Button5");
+        Assert.False(Object("HealZone1").activeInHierarchy);
     }
 
     [Fact]
@@ -263,8 +269,9 @@ public class GameTests
         }
         Assert.Equal(-1, rival.forward.x, 2);
         Assert.False(Find<SkinnedMeshRenderer>("Wiseman2").enabled);
-        Run("70");
+        Run("70 Joystick2Button3 Vertical2=1");
         Assert.Equal(-15 + 6.8f, rival.position.x, 0);
+        AssertAt(14, 8, "Pointer2Up");
         float x = rival.position.x;
         Run("40 Horizontal2=1");
         Assert.Equal(x, rival.position.x, 1);
