@@ -189,7 +189,6 @@ public class Wiseman : MonoBehaviour
             WisemanAnimator.SetBool("isHeal", true);
             isHealing = true;
             HealZone.SetActive(true);
-            Ray ray = new Ray(new Vector3(0, 0, 0), new Vector3(0, 0, 0));
             // The sweep starts at the position, runs 7 units along the position vector used as a
             // direction, and has a radius of 10. Each unit that is hit is processed once per
             // frame.
