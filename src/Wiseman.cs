@@ -110,7 +110,7 @@ public class Wiseman : MonoBehaviour
         }
     }
 
-    void wisemanMove(float WisemanSpeed)
+    void wisemanMove(float speed)
     {
         if (isStop)
         {
@@ -122,8 +122,8 @@ public class Wiseman : MonoBehaviour
         {
             WisemanAnimator.SetBool("isWalk", true);
 
-            wisemanMoveX = Input.GetAxisRaw("Horizontal" + TeamID) * WisemanSpeed;
-            wisemanMoveZ = Input.GetAxisRaw("Vertical" + TeamID) * WisemanSpeed;
+            wisemanMoveX = Input.GetAxisRaw("Horizontal" + TeamID) * speed;
+            wisemanMoveZ = Input.GetAxisRaw("Vertical" + TeamID) * speed;
             if (wisemanMoveX == 0 && wisemanMoveZ == 0)
                 WisemanAnimator.SetBool("isWalk", false);
 
