@@ -38,15 +38,15 @@ public class Warrior : MonoBehaviour, ICharacter
         if (isMoving)
         {
             // Walks straight to the point at WarriorSpeed and stops on it.
-            Vector3 vector3 = targetPoint - transform.position;
-            if (vector3.magnitude <= WarriorSpeed * Time.deltaTime)
+            Vector3 toTarget = targetPoint - transform.position;
+            if (toTarget.magnitude <= WarriorSpeed * Time.deltaTime)
             {
                 transform.position = targetPoint;
                 isMoving = false;
             }
             else
             {
-                transform.position += vector3.normalized * WarriorSpeed * Time.deltaTime;
+                transform.position += toTarget.normalized * WarriorSpeed * Time.deltaTime;
             }
         }
     }

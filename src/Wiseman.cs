@@ -131,13 +131,13 @@ public class Wiseman : MonoBehaviour
 
             // The facing follows the distance actually moved since the previous frame, not the
             // stick input, so blocked movement does not turn the character.
-            Vector3 vector3 = transform.position - wisemanPosition;
+            Vector3 moved = transform.position - wisemanPosition;
 
             // The 0.15 threshold stops jitter from rotating the character when it is standing
             // almost still.
-            if (vector3.magnitude > 0.15f)
+            if (moved.magnitude > 0.15f)
             {
-                transform.rotation = Quaternion.LookRotation(vector3);
+                transform.rotation = Quaternion.LookRotation(moved);
             }
             wisemanPosition = transform.position;
         }
